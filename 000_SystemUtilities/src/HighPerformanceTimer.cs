@@ -1,0 +1,9 @@
+namespace SystemUtilities
+{
+	/// <summary>
+	/// Only constructed by its callers; it has no members.
+	/// </summary>
+	public class HighPerformanceTimer
+	{
+	}
+}

@@ -1,0 +1,11 @@
+namespace SystemUtilities
+{
+	public enum LogLevel
+	{
+		LOGLEVEL_DEV,
+		LOGLEVEL_INFO,
+		WARNING,
+		ERROR,
+		FATAL
+	}
+}
