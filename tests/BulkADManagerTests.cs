@@ -15,6 +15,11 @@ public class BulkADManagerTests
         return path;
     }
 
+    static long LogLength()
+    {
+        return File.Exists(Log) ? new FileInfo(Log).Length : 0;
+    }
+
     static string NewLogText(long from)
     {
         string text = File.ReadAllText(Log);
@@ -46,12 +51,13 @@ public class BulkADManagerTests
     public void ParseADObjectsRejectsFileWithoutNameColumnAndLogsIt()
     {
         string path = WriteImportFile("noname.csv", "cn;description\r\njdoe;x\r\n");
-        long from = File.Exists(Log) ? new FileInfo(Log).Length : 0;
+        long from = LogLength();
 
         Exception exc = Assert.ThrowsAny<Exception>(() => ADImportManager.ParseADObjects(path));
 
-        Assert.Contains("[FATAL]", NewLogText(from));
-        Assert.Contains(exc.Message, NewLogText(from));
+        string log = NewLogText(from);
+        Assert.Contains("[FATAL]", log);
+        Assert.Contains(exc.Message, log);
     }
 
     [Fact]
@@ -72,7 +78,7 @@ public class BulkADManagerTests
         var full = ADImportManager.ParseADObjects(WriteImportFile("full.csv", header + "jdoe,Doe,\"LDAP://dc1.example.com/CN=jdoe,OU=Users,DC=example,DC=com\",1234\r\n"));
         var empty = ADImportManager.ParseADObjects(WriteImportFile("empty.csv", header));
         var noPath = ADImportManager.ParseADObjects(WriteImportFile("nopath.csv", header + "jdoe,Doe,,1234\r\n"));
-        long from = File.Exists(Log) ? new FileInfo(Log).Length : 0;
+        long from = LogLength();
 
         Assert.True(ADImportManager.ImportADObjects(full, new ADManager()));
         Assert.False(ADImportManager.ImportADObjects(empty, new ADManager()));
