@@ -45,6 +45,7 @@ public class BulkADManagerTests
         var second = (System.Collections.Hashtable)data.m_ADObjects[1];
         Assert.Equal("Doe", second["name"]);
         Assert.Equal("", second["description"]);
+        File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
     }
 
     [Fact]
@@ -58,6 +59,7 @@ public class BulkADManagerTests
         string log = NewLogText(from);
         Assert.Contains("[FATAL]", log);
         Assert.Contains(exc.Message, log);
+        File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
     }
 
     [Fact]

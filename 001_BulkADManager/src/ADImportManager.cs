@@ -69,10 +69,11 @@ namespace BulkADManager
 			int index = 0;
 			string line="";			
 			ImportData importData = null;
+			StreamReader sr = null;
 			try
 			{    
 				System.Text.Encoding encoding = System.Text.Encoding.GetEncoding("windows-1251");
-				StreamReader sr = new StreamReader(filePath,encoding);
+				sr = new StreamReader(filePath,encoding);
 				if(sr==null)
 				{
 					throw new Exception("Could not open the file \""+filePath+"\" for parsing.");
@@ -144,6 +145,13 @@ namespace BulkADManager
 			{
 				m_logger.WriteToLog(LogLevel.FATAL , "Some error occurs during parsing AD objects!!! ",exc);					
 				throw exc;
+			}
+			finally
+			{
+				if(sr!=null)
+				{
+					sr.Close();
+				}
 			}
 			return importData;			
 		}
