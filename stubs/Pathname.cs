@@ -76,7 +76,7 @@ namespace BulkADManager
 				{
 					case ADS_FORMAT_ENUM.ADS_FORMAT_WINDOWS:
 					case ADS_FORMAT_ENUM.ADS_FORMAT_WINDOWS_PARENT:
-					case ADS_FORMAT_ENUM.ADS_FORMAT_X500ADS_FORMAT_X500:
+					case ADS_FORMAT_ENUM.ADS_FORMAT_X500:
 					case ADS_FORMAT_ENUM.ADS_FORMAT_X500_PARENT:
 						return m_provider+"://"+(m_server.Length==0 ? "" : m_server+"/")+dn;
 					case ADS_FORMAT_ENUM.ADS_FORMAT_WINDOWS_NO_SERVER:

@@ -68,7 +68,7 @@ public class BulkADManagerTests
         string path = @"LDAP://dc1.example.com/CN=Smith\, John,OU=Users,DC=example,DC=com";
 
         Assert.Equal("LDAP://dc1.example.com/OU=Users,DC=example,DC=com",
-            AdsPathParser.RetriveAdsPathPart(path, AdsPathParser.ADS_FORMAT_ENUM.ADS_FORMAT_X500ADS_FORMAT_X500));
+            AdsPathParser.RetriveAdsPathPart(path, AdsPathParser.ADS_FORMAT_ENUM.ADS_FORMAT_X500));
         Assert.Equal("DC=com/DC=example/OU=Users/CN=Smith\\, John",
             AdsPathParser.RetriveAdsPathPart(path, AdsPathParser.ADS_FORMAT_ENUM.ADS_FORMAT_WINDOWS_DN, false));
     }

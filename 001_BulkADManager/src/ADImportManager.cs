@@ -41,7 +41,7 @@ namespace BulkADManager
 				return false;
 			}	
 			
-			AdsPathParser.RetriveAdsPathPart(path,AdsPathParser.ADS_FORMAT_ENUM.ADS_FORMAT_X500ADS_FORMAT_X500 );
+			AdsPathParser.RetriveAdsPathPart(path,AdsPathParser.ADS_FORMAT_ENUM.ADS_FORMAT_X500 );
 
 			int objectsCount = importData.m_ADObjects.Count;
 			string ADObjectGuid = "";
